@@ -141,6 +141,31 @@ namespace BalloonBlocks
         }
 
         /// <summary>
+        /// Hands the fields back to the configs: the reverse of what Save takes from them.
+        /// </summary>
+        internal void Apply()
+        {
+            CustomGameConfig.gameType = GameMode;
+            CustomGameConfig.gameSpeed = Speed;
+            CustomGameConfig.blockSize = BlockScale;
+            CustomGameConfig.pieceShape = PieceType;
+            CustomGameConfig.blockType = this.BlockType;
+            GlobalConfig.DrawMethod = DrawStyle;
+            GlobalConfig.SoundEnabled = SoundEnabled;
+            GlobalConfig.MusicEnabled = MusicEnabled;
+            GlobalConfig.SoundVolume = SoundVolume;
+            GlobalConfig.MusicVolume = MusicVolume;
+            GlobalConfig.ControlMode = this.ControlMode;
+            GlobalConfig.AutoDampRate = AutoDampRate;
+            GlobalConfig.IncreasingSpeed = IncreasingSpeed;
+            GlobalConfig.RumbleActive = RumbleActive;
+
+            GraphicsConfig.AspectRatioEnum = AspectRatioEnum;
+            GraphicsConfig.IsFullscreen = FullScreen;
+            GraphicsConfig.ResolutionIndex = ResolutionIndex;
+        }
+
+        /// <summary>
         /// Loads the game settings from the file on the device.
         /// </summary>
         internal static GameSettings Load()

@@ -68,6 +68,9 @@ namespace BalloonBlocks
                 return;
 
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
+            // A new piece is stepped and updated before it is first drawn.
+            if (CheckForPieceSpawn(elapsed))
+                SpawnPiece();
             float step = elapsed / GameConstants.PhysicsIterations;
             for (int i = 0; i < GameConstants.PhysicsIterations; i++)
             {
@@ -97,8 +100,6 @@ namespace BalloonBlocks
                     controlledPiece = null;
                 }
             }
-            if (CheckForPieceSpawn(elapsed))
-                SpawnPiece();
             if (CheckForFail())
                 ExitScreen();
         }
@@ -149,9 +150,13 @@ namespace BalloonBlocks
 
         public override void Draw(GameTime gameTime)
         {
-            drawBatch.Begin(PrimitiveType.TriangleList, effect);
             if (drawGround)
+            {
+                drawBatch.Begin(PrimitiveType.TriangleList, effect);
                 drawBatch.Draw(ground.Vertexes);
+                drawBatch.End();
+            }
+            drawBatch.Begin(PrimitiveType.TriangleList, effect);
             foreach (GamePiece piece in gamePieces)
             {
                 drawBatch.Draw(piece.DrawVerts);

@@ -13,18 +13,16 @@ namespace BalloonBlocks
         public PlayerIndex PlayerIndex { get; private set; }
     }
 
-    /// <summary>This and last frame's keyboard and player one's pad.</summary>
+    /// <summary>This and last frame's keyboard, and player one's pad.</summary>
     public class InputState
     {
         public KeyboardState CurrentKeyboardState;
         public KeyboardState LastKeyboardState;
         public GamePadState CurrentGamePadState;
-        public GamePadState LastGamePadState;
 
         public void Update()
         {
             LastKeyboardState = CurrentKeyboardState;
-            LastGamePadState = CurrentGamePadState;
             CurrentKeyboardState = Keyboard.GetState();
             CurrentGamePadState = GamePad.GetState(PlayerIndex.One);
         }

@@ -110,7 +110,7 @@ namespace BalloonBlocks
         {
             foreach (GamePiece piece in gamePieces)
                 foreach (GameBlock block in piece.Blocks.ToArray())
-                    if (block.Popping)
+                    if (block.Popped)
                     {
                         popParticles.AddParticles(GraphicsConfig.WorldToScreenCoordinates(block.DerivedPosition), block.BlockColor);
                         gameWorld.removeBody(block);

@@ -42,7 +42,9 @@ namespace BalloonBlocks
         /// <summary>Blocks of one piece share a group number and never collide with each other.</summary>
         public int GroupNumber;
 
+        /// <summary>Popping: it is losing its air, and is drawn fading. Popped: its air is gone.</summary>
         public bool Popping { get; protected set; }
+        public bool Popped { get; protected set; }
         public bool IsAsleep { get; protected set; }
         public float TimeFrozen { get; protected set; }
 
@@ -115,8 +117,8 @@ namespace BalloonBlocks
         }
     }
 
-    /// <summary>After timeTillDeflate it shrinks at deflateRate of its size per second; when its
-    /// air is gone it pops, and the screen removes it.</summary>
+    /// <summary>After timeTillDeflate it pops: it shrinks at deflateRate of its size per second;
+    /// when its air is gone, the screen removes it.</summary>
     public class DeflatingGameBlock : GameBlock
     {
         public DeflatingGameBlock(ClosedShape shape, float massPerPoint, float shapeSpringK, float shapeSpringDamp,
@@ -128,9 +130,9 @@ namespace BalloonBlocks
             base.accumulateExternalForces(elapsed);
             if (timeSinceFirstCollision <= config.timeTillDeflate)
                 return;
+            Popping = true;
             restScale = Math.Max(0, restScale - config.deflateRate * elapsed);
-            if (restScale == 0)
-                Popping = true;
+            Popped = restScale == 0;
         }
     }
 

@@ -70,17 +70,12 @@ namespace BalloonBlocks.Tests
             piece.HandleInput(new GamePadState(), new KeyboardState(Keys.D));
             Assert.All(piece.Blocks, block => Assert.NotEqual(Vector2.Zero, block.moveForce));
 
-            // While it pops, before its air is gone, a block is drawn fading below its colour's alpha.
             List<GameBlock> popped = new List<GameBlock>();
-            bool fadedWhilePopping = false;
             while (popped.Count == 0)
             {
                 sandbox.Run(1);
                 popped = piece.Blocks.Where(block => block.Popped).ToList();
-                fadedWhilePopping |= Enumerable.Range(0, piece.Blocks.Count).Any(i => piece.Blocks[i].Popping && !piece.Blocks[i].Popped
-                    && piece.DrawVerts.Skip(6 * i).Take(6).Min(vertex => vertex.Color.A) < piece.Blocks[i].BlockColor.A);
             }
-            Assert.True(fadedWhilePopping);
             popped.ForEach(sandbox.World.removeBody);
             Assert.Equal(4 - popped.Count, piece.Blocks.Count);
             Assert.Equal(piece.Blocks.Count * 6, piece.DrawVerts.Length);

@@ -77,6 +77,10 @@ namespace BalloonBlocks.Tests
             Assert.InRange(float.Parse(pop.Split(',').Last(), System.Globalization.CultureInfo.InvariantCulture), 600, 720);
             // Five pieces have spawned, and the first one, a single block, has popped.
             Assert.Equal(4, screen.gamePieces.Count);
+            // The second is popping, its air not yet gone, and is drawn fading below its colour's alpha.
+            GameBlock popping = Assert.Single(screen.gamePieces[0].Blocks);
+            Assert.True(popping.Popping && !popping.Popped);
+            Assert.True(screen.gamePieces[0].DrawVerts.Min(vertex => vertex.Color.A) < popping.BlockColor.A);
         }
 
         [Fact]

@@ -64,8 +64,8 @@ namespace BalloonBlocks
 
                     // create new color with different alpha
                     c = p.ParticleColor;
-                    // Example: t = 0.25 gives amt = 0.75, so alpha is 192.
-                    c.A = (byte)(amt * 256);
+                    // Example: t = 0.25 gives amt = 0.75, so alpha is 191.
+                    c.A = (byte)(amt * 255);
 
                     // The string grows from 75% to 100% of its scale over its life. With Scale 2
                     // and t = 0.5 this gives 1.75.

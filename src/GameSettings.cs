@@ -115,18 +115,16 @@ namespace BalloonBlocks
             string filePath = Path.Combine(container.Path, settingsFile);
 
             // Open the file, creating it if necessary.
+            Stream stream = null;
             try
             {
                 // File.Create replaces any existing file, so a failed serialize can leave it empty
                 // or partial.
-                Stream stream = File.Create(filePath);
+                stream = File.Create(filePath);
 
                 // Convert the object to XML data and put it in the stream.
                 XmlSerializer serializer = new XmlSerializer(typeof(GameSettings));
                 serializer.Serialize(stream, this);
-
-                // Close the file.
-                stream.Close();
             }
             catch
             {
@@ -135,6 +133,11 @@ namespace BalloonBlocks
             }
             finally
             {
+                // Close the file.
+                if (stream != null)
+                {
+                    stream.Close();
+                }
                 container.Dispose();
             }
 
@@ -175,9 +178,9 @@ namespace BalloonBlocks
             return gameSettings;
         }
 
-        public static void Load(StorageDevice device)
+        public static GameSettings Load(StorageDevice device)
         {
-            Load(device, settingsFile);
+            return Load(device, settingsFile);
         }
         /// <summary>
         /// Loads the game settings from the file on the device.

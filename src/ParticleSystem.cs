@@ -181,6 +181,7 @@ namespace BalloonBlocks
 
         public override void Dispose()
         {
+            spriteBatch.Dispose();
             base.Dispose();
         }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using Utilities;
 using Xunit;
 
 namespace BalloonBlocks.Tests
@@ -19,6 +20,7 @@ namespace BalloonBlocks.Tests
                 GraphicsConfig.ResolutionIndex = 1;
                 GraphicsConfig.IsFullscreen = false;
             });
+            Assert.Equal(ShapeType.Pentomino, GameSettings.Load(StorageDeviceManager.GetStorageDevice()).PieceType);
             new GameSettings().Apply();
 
             BalloonBlocksGame game = GameRun.Run("", out output, true);

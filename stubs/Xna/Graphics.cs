@@ -146,9 +146,10 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class SpriteBatch
+    public class SpriteBatch : IDisposable
     {
         public SpriteBatch(GraphicsDevice device) { }
+        public void Dispose() { }
 
         public void Begin() { }
         public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix) { }

@@ -134,12 +134,12 @@ namespace BalloonBlocks
             piece.AutoDampRate = GlobalConfig.AutoDampNormalized;
             return piece;
         }
-                /// <summary>
-                /// Builds a single-block piece with one colour from colorGen and the fixed clearing
-                /// tile. Its rotation is always a quarter turn, even for background block types,
-                /// and it always becomes a plain GamePiece.
-                /// </summary>
-                public static GamePiece CreateClearPiece(Vector2 spawnLocation, TiledTexture tiledTexture, 
+        /// <summary>
+        /// Builds a single-block piece with one colour from colorGen and the fixed clearing
+        /// tile. Its rotation is always a quarter turn, even for background block types,
+        /// and it always becomes a plain GamePiece.
+        /// </summary>
+        public static GamePiece CreateClearPiece(Vector2 spawnLocation, TiledTexture tiledTexture, 
             GameConfig config, ColorGenerator colorGen)
         {
             GamePiece piece; //Piece to be created.
@@ -344,7 +344,7 @@ namespace BalloonBlocks
                     float DirVecLength = DirVec.Length();
                     if (DirVecLength < 0.001f)
                     {
-                        ExternalSpring newSpring = new ExternalSpring((SpringBody)BlockA, (SpringBody)BlockB, indexA, indexB, 0, 450f, 15f);
+                        ExternalSpring newSpring = new ExternalSpring(BlockA, BlockB, indexA, indexB, 0, 450f, 15f);
                         springs.Add(newSpring);
                     }
                 }
@@ -386,7 +386,7 @@ namespace BalloonBlocks
             }
             else if (type == ShapeType.Tetromino)
             {
-                return BuildGidLocation(RandomMath.RandomTetromino());
+                return BuildGridLocation(RandomMath.RandomTetromino());
             }
             else if (type == ShapeType.Pentomino)
             {
@@ -395,7 +395,7 @@ namespace BalloonBlocks
             else if (type == ShapeType.Square)
             {
                 // Square pieces reuse the tetromino O layout.
-                return BuildGidLocation(TetrominoShape.O);
+                return BuildGridLocation(TetrominoShape.O);
             }
             return null;
         }
@@ -542,7 +542,7 @@ namespace BalloonBlocks
         /// Holds four cells for each listed shape. A shape not listed yields an empty list, and the
         /// piece would then have no blocks.
         /// </summary>
-        private static List<Vector2> BuildGidLocation(TetrominoShape shape)
+        private static List<Vector2> BuildGridLocation(TetrominoShape shape)
         {
             List<Vector2> returnedShape = new List<Vector2>();
             switch (shape)

@@ -211,11 +211,9 @@ namespace BalloonBlocks
             Vector2 rotateCenter = GamePieceCenter();
 
             #region Rotation
-            GamePadTriggers triggers = gamePadState.Triggers;
-
             // The left trigger turns one way, and the right trigger or the right stick turns the
             // other way.
-            float rotateForce = triggers.Left - gamePadState.Triggers.Right - gamePadState.ThumbSticks.Right.X;
+            float rotateForce = gamePadState.Triggers.Left - gamePadState.Triggers.Right - gamePadState.ThumbSticks.Right.X;
 
             if (keyboardState.IsKeyDown(Keys.Left))
                 rotateForce += 1;
@@ -242,56 +240,46 @@ namespace BalloonBlocks
             #endregion Rotation
 
             #region Translation
+            Vector2 moveForces = Vector2.Zero;
+
+            float keysY = 0.0f;
+
+            // In unassisted mode there is a constant 0.5 upward bias; upward stick is
+            // halved and downward stick is scaled by 1.5. For example, full down gives
+            // 0.5 - 1.5 = -1.
+            if (controlMode == BalloonBlocks.ControlMode.Unassisted)//Use lower scalar for down forces for more jenga-like gameplay
             {
-                Vector2 moveForces = Vector2.Zero;
+                keysY = 0.5f;
 
-                {
-                    float keysY = 0.0f;
-
-                    {
-                        // In unassisted mode there is a constant 0.5 upward bias; upward stick is
-                        // halved and downward stick is scaled by 1.5. For example, full down gives
-                        // 0.5 - 1.5 = -1.
-                        if (controlMode == BalloonBlocks.ControlMode.Unassisted)//Use lower scalar for down forces for more jenga-like gameplay
-                        {
-                            keysY = 0.5f;
-
-                            GamePadThumbSticks thumbSticks = gamePadState.ThumbSticks;
-                            float joystickY = thumbSticks.Left.Y;
-                            if (joystickY > 0)
-                                keysY += MathHelper.Clamp(joystickY * inputScalar, -1.0f, 1.0f) / 2;
-                            else
-                                keysY += MathHelper.Clamp(joystickY * inputScalar, -1.0f, 1.0f) * 1.5f;
-                        }
-                        else
-                        {
-                            GamePadThumbSticks thumbSticks = gamePadState.ThumbSticks;
-                            keysY = MathHelper.Clamp(thumbSticks.Left.Y * inputScalar, -1.0f, 1.0f);
-                        }
-
-                        // Keyboard input is added after clamping, so combined stick and key values
-                        // can reach 2 in magnitude.
-                        float keysX = MathHelper.Clamp(gamePadState.ThumbSticks.Left.X * inputScalar, -1.0f, 1.0f);  
-                        {
-                            if (keyboardState.IsKeyDown(Keys.D))
-                                keysX += 1;
-                            if (keyboardState.IsKeyDown(Keys.A))
-                                keysX -= 1;
-                            if (keyboardState.IsKeyDown(Keys.W))
-                                keysY += 1;
-                            if (keyboardState.IsKeyDown(Keys.S))
-                                keysY -= 1;
-
-                            //Negate gravity
-                            moveForces.X = keysX * pushForceX;
-                            moveForces.Y = keysY * pushForceY;
-
-                            foreach (GameBlock block in blocks)
-                                block.moveForce = moveForces;
-                        }
-                    }
-                }
+                float joystickY = gamePadState.ThumbSticks.Left.Y;
+                if (joystickY > 0)
+                    keysY += MathHelper.Clamp(joystickY * inputScalar, -1.0f, 1.0f) / 2;
+                else
+                    keysY += MathHelper.Clamp(joystickY * inputScalar, -1.0f, 1.0f) * 1.5f;
             }
+            else
+            {
+                keysY = MathHelper.Clamp(gamePadState.ThumbSticks.Left.Y * inputScalar, -1.0f, 1.0f);
+            }
+
+            // Keyboard input is added after clamping, so combined stick and key values
+            // can reach 2 in magnitude.
+            float keysX = MathHelper.Clamp(gamePadState.ThumbSticks.Left.X * inputScalar, -1.0f, 1.0f);  
+            if (keyboardState.IsKeyDown(Keys.D))
+                keysX += 1;
+            if (keyboardState.IsKeyDown(Keys.A))
+                keysX -= 1;
+            if (keyboardState.IsKeyDown(Keys.W))
+                keysY += 1;
+            if (keyboardState.IsKeyDown(Keys.S))
+                keysY -= 1;
+
+            //Negate gravity
+            moveForces.X = keysX * pushForceX;
+            moveForces.Y = keysY * pushForceY;
+
+            foreach (GameBlock block in blocks)
+                block.moveForce = moveForces;
             #endregion Translation
 
         }

@@ -101,9 +101,9 @@ namespace BalloonBlocks
                 block.DeleteCallback += RemoveBlockFromGamePiece;
 
             ControlMode = ControlMode.Unassisted;
+            inputScalar = (float)Math.Sqrt(2.0);            
             // The value 999 marks "no previous rotation" so that the first Update measures a speed
             // of zero.
-            inputScalar = (float)Math.Sqrt(2.0);            
             rotationLastFrame = 999;
         }
 
@@ -409,12 +409,12 @@ namespace BalloonBlocks
                     if (blocks[i].Popping)
                     {
                         // A popping block fades out per corner as it deforms.
-                        drawVerts[vertexIndex + 0].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement0);
-                        drawVerts[vertexIndex + 1].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement1);
-                        drawVerts[vertexIndex + 2].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement2);
-                        drawVerts[vertexIndex + 3].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement2);
-                        drawVerts[vertexIndex + 4].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement3);
-                        drawVerts[vertexIndex + 5].Color.A = (byte)MathHelper.Lerp((int)blocks[i].BlockColor.A, 0, displacement0);
+                        drawVerts[vertexIndex + 0].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement0);
+                        drawVerts[vertexIndex + 1].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement1);
+                        drawVerts[vertexIndex + 2].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement2);
+                        drawVerts[vertexIndex + 3].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement2);
+                        drawVerts[vertexIndex + 4].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement3);
+                        drawVerts[vertexIndex + 5].Color.A = (byte)MathHelper.Lerp(blocks[i].BlockColor.A, 0, displacement0);
                     }
                 }
 
@@ -447,7 +447,7 @@ namespace BalloonBlocks
                 else
                 {
                     // Quadratic falloff
-                    float alphaScale = (float)Math.Min(1.0f, (float)(blocks[i].TimeFrozen) * 0.25f);
+                    float alphaScale = Math.Min(1.0f, blocks[i].TimeFrozen * 0.25f);
                     alphaScale *= alphaScale;
                     frozenColor.A = Math.Max((byte)64, (byte)(255.0f * alphaScale));
                 }
@@ -519,8 +519,8 @@ namespace BalloonBlocks
     /// </summary>
     public class BackgroundPiece : GamePiece
     {
-        public BackgroundPiece(List<GameBlock> theBlocks, List<ExternalSpring> theSprings, VertexPositionColorTexture[] theVertexes, float graviy)
-            : base(theBlocks, theSprings, theVertexes, graviy)
+        public BackgroundPiece(List<GameBlock> theBlocks, List<ExternalSpring> theSprings, VertexPositionColorTexture[] theVertexes, float gravityScalar)
+            : base(theBlocks, theSprings, theVertexes, gravityScalar)
         { }
 
         //Background blocks don't freeze, so they don't need the opacity stuff

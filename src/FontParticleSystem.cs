@@ -43,7 +43,7 @@ namespace BalloonBlocks
         public override void Draw()
         {
             // All strings are drawn at layer depth 0, so BackToFront has no depth to sort by.
-            spriteBatch.Begin(spriteBlendMode, SpriteSortMode.BackToFront, SaveStateMode.None, transforMatrix);
+            spriteBatch.Begin(spriteBlendMode, SpriteSortMode.BackToFront, SaveStateMode.None, transformMatrix);
            
             // draw particles
             float t, amt;

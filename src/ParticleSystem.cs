@@ -68,7 +68,7 @@ namespace BalloonBlocks
             get { return freeParticles.Count; }
         }
 
-        protected Matrix transforMatrix = Matrix.Identity;
+        protected Matrix transformMatrix = Matrix.Identity;
         #endregion
 
         protected abstract void InitializeConstants();

@@ -88,7 +88,7 @@ namespace BalloonBlocks
             physicsBody = null;
             ClosedShape shape = new ClosedShape();
 
-            float columnWidth = widthWorld / (float)columns;
+            float columnWidth = widthWorld / columns;
             shape.begin();
             // The top edge runs left to right from the origin.
             for (int pointMass = 0; pointMass < numPointMasses / 2; pointMass++)
@@ -187,8 +187,8 @@ namespace BalloonBlocks
             if (drawTile != null && drawVertexes != null)
             {
                 // Textured Mesh
-                int columns = (int)(this.PhysicsBody.PointMassCount - 2) / 2;
-                int numTrisPerColumn = 6;
+                int columns = (this.PhysicsBody.PointMassCount - 2) / 2;
+                int numVertexesPerColumn = 6;
 
                 for (int nextColumn = 0; nextColumn < columns; nextColumn++)
                 {
@@ -201,12 +201,12 @@ namespace BalloonBlocks
                     int bottomLeftIndex = this.PhysicsBody.PointMassCount - (nextColumn + 1);
 
                     // Create vertex partition in physics body space
-                    drawVertexes[nextColumn * numTrisPerColumn + 0].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topLeftIndex).Position);
-                    drawVertexes[nextColumn * numTrisPerColumn + 1].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topRightIndex).Position);
-                    drawVertexes[nextColumn * numTrisPerColumn + 2].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomRightIndex).Position);
-                    drawVertexes[nextColumn * numTrisPerColumn + 3].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomRightIndex).Position);
-                    drawVertexes[nextColumn * numTrisPerColumn + 4].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomLeftIndex).Position);
-                    drawVertexes[nextColumn * numTrisPerColumn + 5].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topLeftIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 0].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topLeftIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 1].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topRightIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 2].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomRightIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 3].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomRightIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 4].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(bottomLeftIndex).Position);
+                    drawVertexes[nextColumn * numVertexesPerColumn + 5].Position = VectorTools.vec3FromVec2(ref PhysicsBody.getPointMass(topLeftIndex).Position);
 
                     // Interpolate to get texture coordinates from text rectangle
                     Vector2 topLeftTexCoord = Vector2.Lerp(drawTile.UpperLeft, drawTile.UpperRight, (float)(nextColumn) / columns);
@@ -214,12 +214,12 @@ namespace BalloonBlocks
                     Vector2 bottomRightTexCoord = Vector2.Lerp(drawTile.LowerLeft, drawTile.LowerRight, (float)(nextColumn + 1) / columns);
                     Vector2 bottomLeftTexCoord = Vector2.Lerp(drawTile.LowerLeft, drawTile.LowerRight, (float)(nextColumn) / columns);
 
-                    drawVertexes[nextColumn * numTrisPerColumn + 0].TextureCoordinate = topLeftTexCoord;
-                    drawVertexes[nextColumn * numTrisPerColumn + 1].TextureCoordinate = topRightTexCoord;
-                    drawVertexes[nextColumn * numTrisPerColumn + 2].TextureCoordinate = bottomRightTexCoord;
-                    drawVertexes[nextColumn * numTrisPerColumn + 3].TextureCoordinate = bottomRightTexCoord;
-                    drawVertexes[nextColumn * numTrisPerColumn + 4].TextureCoordinate = bottomLeftTexCoord;
-                    drawVertexes[nextColumn * numTrisPerColumn + 5].TextureCoordinate = topLeftTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 0].TextureCoordinate = topLeftTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 1].TextureCoordinate = topRightTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 2].TextureCoordinate = bottomRightTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 3].TextureCoordinate = bottomRightTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 4].TextureCoordinate = bottomLeftTexCoord;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 5].TextureCoordinate = topLeftTexCoord;
 
                     // Colors
                     Color color = Color.White;
@@ -230,12 +230,12 @@ namespace BalloonBlocks
                     else
                         color.A = 128; // r,g,b,{a}
 
-                    drawVertexes[nextColumn * numTrisPerColumn + 0].Color = color;
-                    drawVertexes[nextColumn * numTrisPerColumn + 1].Color = color;
-                    drawVertexes[nextColumn * numTrisPerColumn + 2].Color = color;
-                    drawVertexes[nextColumn * numTrisPerColumn + 3].Color = color;
-                    drawVertexes[nextColumn * numTrisPerColumn + 4].Color = color;
-                    drawVertexes[nextColumn * numTrisPerColumn + 5].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 0].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 1].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 2].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 3].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 4].Color = color;
+                    drawVertexes[nextColumn * numVertexesPerColumn + 5].Color = color;
                 }
             }
         }

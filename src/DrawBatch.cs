@@ -184,7 +184,7 @@ namespace BalloonBlocks
         }
 
         /// <summary>
-        /// DispOse Graphics resources.
+        /// Dispose Graphics resources.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {

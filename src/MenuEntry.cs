@@ -34,7 +34,7 @@ namespace BalloonBlocks
         protected string text;
 
         /// <summary>
-        /// The name of the sound tide to play when this entry is selected
+        /// The name of the sound cue to play when this entry is selected
         /// </summary>
         protected string selectCue;
 
@@ -539,7 +539,7 @@ namespace BalloonBlocks
 
 
             // Draw text shadow
-            Vector2 line = new Vector2(0, (int)font.LineSpacing / 2);
+            Vector2 line = new Vector2(0, font.LineSpacing / 2);
             // The shadow sits one pixel up and left and is drawn first, so the text covers it. The
             // origin of half a line centres both strings vertically on position.Y.
             spriteBatch.DrawString(font, text, new Vector2(position.X - 1, position.Y - 1), shadowColor, 0,

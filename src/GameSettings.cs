@@ -57,7 +57,7 @@ namespace BalloonBlocks
 		}
 
         /// <summary>
-        /// Saves the score table data from the file on the available device.
+        /// Saves the game settings to the file on the available device.
         /// </summary>
         public void Save()
         {
@@ -66,7 +66,7 @@ namespace BalloonBlocks
         }
 
         /// <summary>
-        /// Saves the score table data to the file on the device.
+        /// Saves the game settings to the file on the device.
         /// </summary>
         public void Save(StorageDevice device)
         {
